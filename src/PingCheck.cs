@@ -1,0 +1,40 @@
+using System;
+using System.Diagnostics;
+
+namespace Client.Pub.MainformWindow
+{
+    /// <summary>
+    /// 检查是否已经有Ping程序启动
+    /// </summary>
+    public class PingCheck
+    {
+        //ping.exe
+
+        private Process[] procs;
+        private int i = 0;
+        public bool Check()
+        {
+            procs = Process.GetProcesses();
+            // The field is reset but never read; the result depends only on the process list taken
+            // just above.
+            i = 0;
+            foreach (Process p in procs)
+            {
+
+                // Process names carry no ".exe" suffix, so "PING" matches ping.exe in any letter
+                // case.
+                if (p.ProcessName.Trim().ToUpper() == "PING")
+                {
+
+                    return true;
+
+                }
+
+            }
+
+            return false;
+        }
+
+
+    }
+}
