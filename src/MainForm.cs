@@ -32,6 +32,7 @@ using System.Reflection;
 using System.Configuration;
 using System.Threading;
 using XPrintLib;
+using WeifenLuo.WinFormsUI.Docking;
 
 namespace Client.Pub.MainformWindow
 {
@@ -284,7 +285,7 @@ namespace Client.Pub.MainformWindow
 
             // The splash screen is shown before InitializeComponent and stays up until OnLoad has
             // finished.
-            SplashScreen.SetBackgroundImage(Image.FromFile(Application.StartupPath + "\\Images\\sys\\starslogo.jpg"));      //设置自定义图片作为启动窗口图片
+            SplashScreen.SetBackgroundImage(Image.FromFile(Application.StartupPath + "/Images/sys/starslogo.jpg"));      //设置自定义图片作为启动窗口图片
             SplashScreen.BeginDisplay();
             InitializeComponent();
 
@@ -310,16 +311,16 @@ namespace Client.Pub.MainformWindow
             // CloseFormExistHomePage.
             LoadDefultPage();                                   //加载默认首页
             ts_UnitLogo.Text = ClientTools.GetString(45, " ");
-            ts_UnitLogo.BackgroundImage = Image.FromFile(Application.StartupPath + "\\Images\\sys\\UnitLogo.png");
+            ts_UnitLogo.BackgroundImage = Image.FromFile(Application.StartupPath + "/Images/sys/UnitLogo.png");
             if (File.Exists(Application.StartupPath + "\\startupmainform.ico"))
             {
                 this.Icon = new Icon(Application.StartupPath + "\\startupmainform.ico");
             }
-            Dimg[0] = Image.FromFile(Application.StartupPath + "\\Images\\sys\\Broadcase2.gif");
-            Dimg[1] = Image.FromFile(Application.StartupPath + "\\Images\\sys\\Broadcase1.gif");
+            Dimg[0] = Image.FromFile(Application.StartupPath + "/Images/sys/Broadcase2.gif");
+            Dimg[1] = Image.FromFile(Application.StartupPath + "/Images/sys/Broadcase1.gif");
             ts_广播.Image = Dimg[0];
-            Wimg[0] = Image.FromFile(Application.StartupPath + "\\Images\\sys\\whisper1.gif");
-            Wimg[1] = Image.FromFile(Application.StartupPath + "\\Images\\sys\\whisper.gif");
+            Wimg[0] = Image.FromFile(Application.StartupPath + "/Images/sys/whisper1.gif");
+            Wimg[1] = Image.FromFile(Application.StartupPath + "/Images/sys/whisper.gif");
             ts_消息.Image = Wimg[0];
             this.Text = systemText;
             logState = LoginState.Offline;
@@ -327,8 +328,8 @@ namespace Client.Pub.MainformWindow
             // the server.
             ModifyComputerTime.ModifyDateTime();
 
-            NetShowImg[0] = Image.FromFile(Application.StartupPath + "\\Images\\sys\\pingImg.gif");
-            NetShowImg[1] = Image.FromFile(Application.StartupPath + "\\Images\\sys\\pingImgNo1.gif");
+            NetShowImg[0] = Image.FromFile(Application.StartupPath + "/Images/sys/pingImg.gif");
+            NetShowImg[1] = Image.FromFile(Application.StartupPath + "/Images/sys/pingImgNo1.gif");
 
             // Setting the index raises toolShowHide_SelectedIndexChanged with "显示常用栏" before the
             // login form appears.
