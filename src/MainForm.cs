@@ -160,7 +160,7 @@ namespace Client.Pub.MainformWindow
                     // unread counter.
                     if (MessageAnnexDefineSearch.Search(MAD, MessageAnnexDefine.Extention_dec))
                     {
-                        isHaveMsg = false;
+                        isHaveMsg = true;
                         ts_广播.Image = Dimg[0];
                         ts_广播_Click(null, null);
                     }
@@ -713,9 +713,9 @@ namespace Client.Pub.MainformWindow
         private void MainForm_KeyDown(object sender, KeyEventArgs e)
         {
 
-            // While logged in, any key activates the first content with an empty tab title. The
-            // F-key shortcuts and Esc work only in the other login state.
-            if (logState == LoginState.Online)
+            // While logged out, any key activates the first content with an empty tab title (the
+            // login window). The F-key shortcuts and Esc work while logged in.
+            if (logState == LoginState.Offline)
             {
                 foreach (IDockContent frm in this.dockPanel1.Contents)
                 {
