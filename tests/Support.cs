@@ -22,6 +22,14 @@ namespace Client.Tests
         public const string LaunchArg = "b8b15cf6-641c-4e64-806b-d8434a0344f1";
         const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
+        static Ui()
+        {
+            // xunit's test AppDomain has a base directory without the closing separator that a
+            // program's own domain has; DyanmicLoad appends the DLL name to it.
+            AppDomainSetup setup = Get<AppDomainSetup>(AppDomain.CurrentDomain, "SetupInformationNoCopy");
+            if (!setup.ApplicationBase.EndsWith("/")) setup.ApplicationBase += "/";
+        }
+
         public static T Get<T>(object o, string name)
         {
             Type t = o as Type ?? o.GetType();
@@ -89,6 +97,12 @@ namespace Client.Tests
             mf.Show();
             Application.DoEvents();
             return mf;
+        }
+
+        /// <summary>Closes every tab but 首页.</summary>
+        public static void CloseAll(MainForm mf)
+        {
+            mf.CloseFormExistHomePage("DefaultHomePage");
         }
 
         public static void Close(MainForm mf)

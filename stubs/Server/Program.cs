@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
+using System.ServiceModel.Description;
 using System.Xml.Linq;
 using Common.DataType.Pub;
 using Common.OperaContract.EXP;
@@ -242,9 +243,13 @@ namespace Server
             string dataFile = args.Length > 2 ? args[2] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.xml");
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None) { ReceiveTimeout = TimeSpan.FromMinutes(2) };
 
+            // The client opens a channel per call and never closes it: allow many idle sessions.
+            ServiceThrottlingBehavior throttle = new ServiceThrottlingBehavior { MaxConcurrentSessions = 10000, MaxConcurrentCalls = 1000, MaxConcurrentInstances = 10000 };
+
             MessageService messages = new MessageService();
             ServiceHost messageHost = new ServiceHost(messages);
             messageHost.AddServiceEndpoint(typeof(IMessageService), binding, "net.tcp://127.0.0.1:" + messagePort + "/MessageSrv");
+            messageHost.Description.Behaviors.Add(throttle);
             messageHost.Open();
 
             ServiceHost appHost = new ServiceHost(new AppService(dataFile));
@@ -252,6 +257,7 @@ namespace Server
             appHost.AddServiceEndpoint(typeof(IPubService), binding, baseAddress + "PubSrv");
             appHost.AddServiceEndpoint(typeof(INetAccountsite), binding, baseAddress + "NetAccountsiteSrv");
             appHost.AddServiceEndpoint(typeof(INetOperatecost), binding, baseAddress + "NetOperatecostSrv");
+            appHost.Description.Behaviors.Add(throttle);
             appHost.Open();
             Console.WriteLine("ready");
 
