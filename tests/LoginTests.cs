@@ -127,7 +127,7 @@ namespace Client.Tests
             string dir = Path.Combine(Path.GetTempPath(), "pingcheck");
             Directory.CreateDirectory(dir);
             File.Copy("/bin/sleep", Path.Combine(dir, "ping"), true);
-            using (Process ping = Process.Start(Path.Combine(dir, "ping"), "30"))
+            using (Process ping = Process.Start(new ProcessStartInfo(Path.Combine(dir, "ping"), "30") { UseShellExecute = false }))
             {
                 try
                 {

@@ -107,6 +107,7 @@ namespace Client.Tests
 
         public static void Close(MainForm mf)
         {
+            if (mf.IsDisposed) return;
             mf.IsForceUsersToExit = true;
             mf.timer1.Enabled = mf.timer3.Enabled = false;
             mf.Close();
@@ -137,14 +138,21 @@ namespace Client.Tests
         {
             if (process != null) return;
             string dir = AppDomain.CurrentDomain.BaseDirectory;
-            process = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "..", "..", "..", "..", "bin", "Server", "Server.exe") + "\" 8701 8702 \"" + Path.Combine(dir, "testdata.xml") + "\"")
+            process = new Process { StartInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "..", "..", "..", "..", "bin", "Server", "Server.exe") + "\" 8701 8702 \"" + Path.Combine(dir, "testdata.xml") + "\"")
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
-            });
-            while (process.StandardOutput.ReadLine() != "ready") { }
+            } };
+            // The server's output is read to the end, so that it never waits on a full pipe.
+            System.Threading.ManualResetEvent ready = new System.Threading.ManualResetEvent(false);
+            process.OutputDataReceived += (s, e) => { if (e.Data == "ready") ready.Set(); };
+            process.ErrorDataReceived += delegate { };
+            process.Start();
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            ready.WaitOne(30000);
             AppDomain.CurrentDomain.DomainUnload += delegate { Stop(); };
         }
 

@@ -82,12 +82,14 @@ namespace Client.Pub.Tools
     }
 
     /// <summary>
-    /// 播放声音，失败（如没有声卡）时忽略
+    /// 播放声音，没有声卡或失败时忽略
     /// </summary>
     public static class Play_Sound
     {
         public static void Play(string path)
         {
+            // Mono's player never returns when the machine has no sound card: play only with one.
+            if (Environment.OSVersion.Platform == PlatformID.Unix && !System.IO.Directory.Exists("/dev/snd")) return;
             try
             {
                 new SoundPlayer(path).Play();
