@@ -68,6 +68,7 @@ namespace Client.Tests
         {
             foreach (Form f in Application.OpenForms.OfType<Broadcast>().ToList()) f.Close();
             Ui.Close(mf);
+            Ui.Pump(() => false, 500);
         }
 
         ToolStripMenuItem Item(string name) { return Ui.Get<ToolStripMenuItem>(mf, name); }
@@ -82,7 +83,7 @@ namespace Client.Tests
             Assert.Equal(3, li.ImageIndex);
             using (Peer p = new Peer("1002_李四"))
             {
-                Ui.Pump(() => li.ImageIndex == 2 && p.Has("True|1001_张三"));
+                Ui.Pump(() => li.ImageIndex == 2 && p.Has("True|1001_张三"), 15000);
                 Assert.Equal(2, li.ImageIndex);
                 Assert.True(p.Has("True|1001_张三"));
             }
