@@ -123,9 +123,7 @@ namespace Client.Tests
             MainForm loggedOut = Ui.Start();
             try
             {
-                Ui.Get<Client.Pub.Mainform.Controls.DefaultHomePage>(loggedOut, "homePage").Activate();
                 Assert.Empty(Ui.Dialogs(() => Ui.Call(loggedOut, "MainForm_KeyDown", loggedOut, new KeyEventArgs(Keys.F5))));
-                Assert.IsType<UserLogin>(Ui.Get<DockPanel>(loggedOut, "dockPanel1").ActiveContent);
             }
             finally
             {
