@@ -128,15 +128,18 @@ namespace Client.Tests
     }
 
     /// <summary>
-    /// The stand-in server, started once for the tests on the ports of App.config with tests/data.xml.
+    /// The stand-in server, on the ports of App.config with tests/testdata.xml.
     /// </summary>
     public static class Server
     {
         static Process process;
 
+        /// <summary>
+        /// Starts a new server for each test, so that no test meets callbacks left by another.
+        /// </summary>
         public static void Start()
         {
-            if (process != null) return;
+            Stop();
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             process = new Process { StartInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "..", "..", "..", "..", "bin", "Server", "Server.exe") + "\" 8701 8702 \"" + Path.Combine(dir, "testdata.xml") + "\"")
             {

@@ -37,9 +37,6 @@ namespace Client.Tests
         [Fact]
         public void PublishingANoticeNeedsPermissionNetworkAndBothFields()
         {
-            // The notice added here is kept by the server until it restarts.
-            Server.Stop();
-            Server.Start();
             ClientTools.OfflineState = false;
             Assert.StartsWith("NetMsgBox", Dialog(() => Ui.Call(mf, "tool_Submit_Click", null, null)));
             ClientTools.OfflineState = true;
@@ -54,7 +51,6 @@ namespace Client.Tests
             GetUserInfo.GetCurUserInfo.PopedomString = "101";
             Assert.Contains("您没有此操作权限", Dialog(() => Ui.Call(mf, "tool_Submit_Click", null, null)));
             Assert.Contains("您没有此操作权限", Dialog(() => Ui.Call(mf, "menu_BroadcastSend_Click", null, null)));
-            Server.Stop();
         }
 
         [Fact]
@@ -74,7 +70,6 @@ namespace Client.Tests
                 Assert.Equal(all, view.Items.Cast<ListViewItem>().Any(i => i.Text == "旧公告"));
                 list.Close();
             }
-            Server.Stop();
         }
 
         [Fact]
