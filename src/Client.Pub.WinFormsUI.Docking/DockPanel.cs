@@ -88,6 +88,7 @@ namespace Client.Pub.WinFormsUI.Docking
 
             protected override int MeasureHeight() { return DockPane.DockState == DockState.Document ? TabHeight : 0; }
             protected override void EnsureTabVisible(IDockContent content) { }
+            protected override void OnRefreshChanges() { Invalidate(); }
 
             protected override Rectangle GetTabBounds(Tab tab)
             {
