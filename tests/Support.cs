@@ -134,6 +134,11 @@ namespace Client.Tests
     {
         static Process process;
 
+        static Server()
+        {
+            AppDomain.CurrentDomain.DomainUnload += delegate { Stop(); };
+        }
+
         /// <summary>
         /// Starts a new server for each test, so that no test meets callbacks left by another.
         /// </summary>
@@ -156,7 +161,6 @@ namespace Client.Tests
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
             ready.WaitOne(30000);
-            AppDomain.CurrentDomain.DomainUnload += delegate { Stop(); };
         }
 
         public static void Stop()

@@ -30,7 +30,7 @@ namespace Client.Pub.Mainform.DaoHang
                 PopedomName = r["PopedomName"].ToString(),
                 DllName = r["DllName"].ToString(),
                 ClassName = r["ClassName"].ToString(),
-                ParValue = ds.Tables[0].Columns.Contains("ParValue") ? r["ParValue"].ToString() : string.Empty,
+                ParValue = r["ParValue"].ToString(),
                 ALLOWOFFLINELOGIN = Convert.ToInt32(r["ALLOWOFFLINELOGIN"]),
                 ALLOWREPEATEDOPENING = Convert.ToInt32(r["ALLOWREPEATEDOPENING"])
             })).ToList();
