@@ -22,8 +22,10 @@ namespace Client.Pub.MainformWindow
             {
 
                 // Process names carry no ".exe" suffix, so "PING" matches ping.exe in any letter
-                // case.
-                if (p.ProcessName.Trim().ToUpper() == "PING")
+                // case. A process that has ended since the list was taken has no name: it is no ping.
+                string name;
+                try { name = p.ProcessName; } catch (InvalidOperationException) { continue; }
+                if (name.Trim().ToUpper() == "PING")
                 {
 
                     return true;
