@@ -1,6 +1,6 @@
 // Stand-in for the servers the client talks to: the message server (duplex, net.tcp) and the
-// application services (login, password, server time, employee tree, notices, site accounts),
-// all answered from data.xml and kept in memory while it runs. Listens on 127.0.0.1 only.
+// application services (login, password, server time, employee tree, notices, site accounts;
+// basic http), all answered from data.xml and kept in memory while it runs. Listens on 127.0.0.1 only.
 // Usage: Server.exe [messagePort=8701] [servicePort=8702] [dataFile=data.xml]
 // Typed command: exit <member> <text>   forces that member ("code_name") to exit.
 using System;
@@ -242,6 +242,9 @@ namespace Server
             string servicePort = args.Length > 1 ? args[1] : "8702";
             string dataFile = args.Length > 2 ? args[2] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.xml");
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None) { ReceiveTimeout = TimeSpan.FromMinutes(2) };
+            // Each listener of Mono's WCF keeps a pool thread waiting: without spare ones, requests
+            // wait seconds for the pool to grow.
+            System.Threading.ThreadPool.SetMinThreads(50, 50);
 
             // The client opens a channel per call and never closes it: allow many idle sessions.
             ServiceThrottlingBehavior throttle = new ServiceThrottlingBehavior { MaxConcurrentSessions = 10000, MaxConcurrentCalls = 1000, MaxConcurrentInstances = 10000 };
@@ -252,13 +255,19 @@ namespace Server
             messageHost.Description.Behaviors.Add(throttle);
             messageHost.Open();
 
-            ServiceHost appHost = new ServiceHost(new AppService(dataFile));
-            string baseAddress = "net.tcp://127.0.0.1:" + servicePort + "/";
-            appHost.AddServiceEndpoint(typeof(IPubService), binding, baseAddress + "PubSrv");
-            appHost.AddServiceEndpoint(typeof(INetAccountsite), binding, baseAddress + "NetAccountsiteSrv");
-            appHost.AddServiceEndpoint(typeof(INetOperatecost), binding, baseAddress + "NetOperatecostSrv");
-            appHost.Description.Behaviors.Add(throttle);
-            appHost.Open();
+            // The request/response services are on basic http (Mono's net.tcp listener stalls under
+            // the client's channel-per-call use), each contract on a host of its own: Mono answers
+            // 400 to the other contracts of a host on one http port. Exact host names keep the
+            // listener on 127.0.0.1.
+            AppService app = new AppService(dataFile);
+            BasicHttpBinding http = new BasicHttpBinding { HostNameComparisonMode = HostNameComparisonMode.Exact };
+            Dictionary<Type, string> services = new Dictionary<Type, string> { { typeof(IPubService), "PubSrv" }, { typeof(INetAccountsite), "NetAccountsiteSrv" }, { typeof(INetOperatecost), "NetOperatecostSrv" } };
+            foreach (KeyValuePair<Type, string> service in services)
+            {
+                ServiceHost appHost = new ServiceHost(app);
+                appHost.AddServiceEndpoint(service.Key, http, "http://127.0.0.1:" + servicePort + "/" + service.Value);
+                appHost.Open();
+            }
             Console.WriteLine("ready");
 
             string line;
