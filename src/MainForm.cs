@@ -141,7 +141,7 @@ namespace Client.Pub.MainformWindow
                     FloatWindow fw = FindFloatForm(TabText);
                     if (fw != null)
                     {
-                        fw.Activate();
+                        Load_WhisperChat(SendID, SendName);
                         whisperchat.AppendText(SendName, MessageContent, SendTime);
                         // The message is marked read only when its chat window is already open.
                         // Otherwise only the icon changes and the message stays unread for
@@ -157,10 +157,11 @@ namespace Client.Pub.MainformWindow
 
                     Client.Pub.Tools.Play_Sound.Play(Application.StartupPath + "\\wav\\Msg.wav");
                     // A broadcast with an Extention_dec annex opens at once and does not raise the
-                    // unread counter.
+                    // unread counter: it is counted as stored, and ts_广播_Click counts it off again.
                     if (MessageAnnexDefineSearch.Search(MAD, MessageAnnexDefine.Extention_dec))
                     {
                         isHaveMsg = true;
+                        messageRecCount++;
                         ts_广播.Image = Dimg[0];
                         ts_广播_Click(null, null);
                     }
@@ -548,6 +549,7 @@ namespace Client.Pub.MainformWindow
             timer3.Enabled = true;
 
             ClientTools.CompanyName = GetUserInfo.GetCurUserInfo.CompanyName;
+            homePage.RefushView();
             loc = new LocalMessage(GetUserInfo.GetCurUserInfo.EmployeeCode.ToString().Trim());
             // The enabled timer1 marks a live message connection, so a second login does not start
             // a second join.
@@ -993,6 +995,7 @@ namespace Client.Pub.MainformWindow
             if (fw != null)
             {
                 fw.Activate();
+                whisperchat = (WhisperChat)fw.NestedPanes[0].ActiveContent;
             }
             else
             {

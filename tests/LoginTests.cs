@@ -16,12 +16,7 @@ namespace Client.Tests
     {
         static string Info(MainForm mf) { return Ui.Get<ToolStripMenuItem>(mf, "menu_LoginInfo").Text; }
 
-        static string Home(MainForm mf)
-        {
-            DefaultHomePage home = Ui.Get<DefaultHomePage>(mf, "homePage");
-            home.Controls.OfType<Button>().Single(b => b.Text == "刷新").PerformClick();
-            return Ui.Get<Label>(home, "lblInfo").Text;
-        }
+        static string Home(MainForm mf) { return Ui.Get<Label>(Ui.Get<DefaultHomePage>(mf, "homePage"), "lblInfo").Text; }
 
         [Fact]
         public void LoginOnlineSetsUpTheSession()
@@ -39,6 +34,7 @@ namespace Client.Tests
                 Assert.True(ClientTools.OfflineState);
                 Assert.Same(Ui.Get<System.Drawing.Image[]>(mf, "NetShowImg")[0], Ui.Get<ToolStripMenuItem>(mf, "menu_NetShow").Image);
                 Assert.NotNull(GetUserInfo.GetCurUserInfo.ServiceCallKey);
+                Assert.Contains("站点：北京站", Home(mf));
                 Assert.Contains("旁帐余额：8800.25", Home(mf));
             }
             finally
@@ -108,7 +104,7 @@ namespace Client.Tests
                 Assert.Equal("账号：(1003)王五  站点：(A01)北京站", Info(mf));
                 Assert.Equal(1, GetUserInfo.GetCurUserInfo.CompanyID);
                 Assert.Equal("1", GetUserInfo.GetCurUserInfo.TYPE);
-                Assert.Contains("站点：北京站", Ui.Get<Label>(Ui.Get<DefaultHomePage>(mf, "homePage"), "lblInfo").Text);
+                Assert.Contains("站点：北京站", Home(mf));
                 Assert.Contains("旁帐余额：8800.25", Home(mf));
             }
             finally

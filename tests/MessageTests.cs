@@ -92,10 +92,11 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void WhisperArrivesMarksTheIconAndOpensInTheChat()
+        public void WhispersMarkTheIconAndOpenInTheirSendersChat()
         {
             System.Drawing.Image[] icons = Ui.Get<System.Drawing.Image[]>(mf, "Wimg");
             using (Peer p = new Peer("1002_李四"))
+            using (Peer wang = new Peer("1003_王五"))
             {
                 p.Channel.SendWhisper("1002_李四", "1001_张三", "你好");
                 Ui.Pump(() => Item("ts_消息").Image == icons[1]);
@@ -109,9 +110,16 @@ namespace Client.Tests
                 Assert.Same(icons[0], Item("ts_消息").Image);
                 Assert.Equal(0, Ui.Get<LocalMessage>(mf, "loc").NoReadCount(MessageType.whisper));
 
+                wang.Channel.SendWhisper("1003_王五", "1001_张三", "王五");
+                Ui.Pump(() => Item("ts_消息").Image == icons[1]);
+                Item("ts_消息").PerformClick();
+                TextBox other = Ui.Get<TextBox>(Ui.Get<WhisperChat>(mf, "whisperchat"), "txtHistory");
                 p.Channel.SendWhisper("1002_李四", "1001_张三", "在吗");
-                Ui.Pump(() => history.Text.Contains("在吗"));
+                wang.Channel.SendWhisper("1003_王五", "1001_张三", "又来");
+                Ui.Pump(() => history.Text.Contains("在吗") && other.Text.Contains("又来"));
                 Assert.Contains("在吗", history.Text);
+                Assert.DoesNotContain("在吗", other.Text);
+                Assert.Contains("又来", other.Text);
 
                 TextBox input = Ui.Get<TextBox>(chat, "txtInput");
                 input.Text = " ";
@@ -124,7 +132,7 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void BroadcastsCountOpenOldestFirstAndPopUpAtOnce()
+        public void BroadcastsCountOpenLatestFirstAndPopUpAtOnce()
         {
             ToolStripMenuItem counter = Item("ts_广播");
             using (Peer p = new Peer("1002_李四"))
@@ -143,14 +151,14 @@ namespace Client.Tests
                 Ui.Pump(() => counter.Text == "消息 ( 2 )");
                 Assert.Equal("消息 ( 2 )", counter.Text);
                 counter.PerformClick();
-                Assert.Equal("第一条", Application.OpenForms.OfType<Broadcast>().Last().MessageContent);
+                Assert.Equal("第二条", Application.OpenForms.OfType<Broadcast>().Last().MessageContent);
                 Assert.Equal("消息 ( 1 )", counter.Text);
-                Item("menu_ReadAll").PerformClick();
-                Assert.Equal("消息 ( 0 )", counter.Text);
 
                 p.Channel.SendBroadcast("1002_李四", null, "弹出", true, true);
-                Ui.Pump(() => Application.OpenForms.OfType<Broadcast>().Any(b => b.MessageContent == "弹出"));
-                Assert.Contains(Application.OpenForms.OfType<Broadcast>(), b => b.MessageContent == "弹出");
+                Ui.Pump(() => Application.OpenForms.OfType<Broadcast>().Count() == 2);
+                Assert.Equal("弹出", Application.OpenForms.OfType<Broadcast>().Last().MessageContent);
+                Assert.Equal("消息 ( 1 )", counter.Text);
+                Item("menu_ReadAll").PerformClick();
                 Assert.Equal("消息 ( 0 )", counter.Text);
                 Assert.Equal(3, ((System.Data.DataTable)new ViewBroadcast().Controls.OfType<DataGridView>().Single().DataSource).Rows.Count);
             }
@@ -184,7 +192,7 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void LocalMessageKeepsUnreadPerTypeAndReadsOldestFirst()
+        public void LocalMessageKeepsUnreadPerTypeAndReadsLatestFirst()
         {
             LocalMessage store = new LocalMessage("9001");
             store.ReadAllFlag();
@@ -195,7 +203,7 @@ namespace Client.Tests
 
             Common.DataSet.Pub.PubDataSet.LocalMessageDataTable copy = store.ReadTable(MessageType.Broadcase);
             Assert.Equal(2, store.NoReadCount(MessageType.Broadcase));
-            Assert.Equal("先", store.Read(MessageType.Broadcase).MessageContent);
+            Assert.Equal("后", store.Read(MessageType.Broadcase).MessageContent);
             store.Update("1_甲", "私", MessageType.whisper);
             Assert.Equal(2, copy.Rows.Count);
             Assert.Equal(0, new LocalMessage("9001").NoReadCount(MessageType.whisper));

@@ -81,13 +81,13 @@ namespace Client.Pub.DataBase
         }
 
         /// <summary>
-        /// 最早的一条未读消息，并置为已读；没有时返回null
+        /// 最新的一条未读消息，并置为已读；没有时返回null
         /// </summary>
         public PubDataSet.LocalMessageRow Read(MessageType type)
         {
             lock (table)
             {
-                PubDataSet.LocalMessageRow row = Rows(type, false).OrderBy(r => r.RecordTime).FirstOrDefault();
+                PubDataSet.LocalMessageRow row = Rows(type, false).OrderByDescending(r => r.RecordTime).FirstOrDefault();
                 if (row == null) return null;
                 row.IsRead = true;
                 Save();
