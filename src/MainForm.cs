@@ -704,9 +704,10 @@ namespace Client.Pub.MainformWindow
             DialogResult ck = MessageBox.Show(" 确定要退出并重新启动系统吗? ", "询问", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
             if (ck == DialogResult.Yes)
             {
-                // The message server is left before exiting. AutoUpd.exe is then started to
-                // relaunch the client.
+                // The message server is left before exiting, and the exit asks no more: the user
+                // has confirmed. AutoUpd.exe is then started to relaunch the client.
                 DisconnectMessage();
+                IsForceUsersToExit = true;
                 Application.Exit();
                 System.Diagnostics.Process.Start(Application.StartupPath + "\\AutoUpd.exe");
             }

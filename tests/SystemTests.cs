@@ -108,17 +108,21 @@ namespace Client.Tests
         {
             DockPanel panel = Ui.Get<DockPanel>(mf, "dockPanel1");
             mf.OpenNewFormInDockPanel("Client.Exp.ShareClass.dll", "Client.Exp.ShareClass.frm_WorkCodeDetail", "明细", "");
-            Action<Keys> press = k => Ui.Call(mf, "MainForm_KeyDown", mf, new KeyEventArgs(k));
-            press(Keys.Escape);
-            Assert.Equal("首页", panel.ActiveDocument.DockHandler.TabText);
-            Assert.Equal(2, panel.DocumentsCount);
-            Assert.StartsWith("SelectItem3", Dialog(() => press(Keys.F5)));
-            Assert.StartsWith("ModifyPWD", Dialog(() => press(Keys.F3)));
+            mf.OpenNewFormInDockPanel("Client.Exp.ShareClass.dll", "Client.Exp.ShareClass.frm_WorkCodeDetail", "查询", "");
+            Action<MainForm, Keys> press = (f, k) => Ui.Call(f, "OnKeyDown", new KeyEventArgs(k));
+            press(mf, Keys.Escape);
+            mf.FindForm("首页").DockHandler.Activate();
+            press(mf, Keys.Escape);
+            Assert.Equal(new[] { "首页", "明细" }, panel.Documents.Select(d => d.DockHandler.TabText));
+            Assert.StartsWith("SelectItem3", Dialog(() => press(mf, Keys.F5)));
+            Assert.StartsWith("ModifyPWD", Dialog(() => press(mf, Keys.F3)));
 
             MainForm loggedOut = Ui.Start();
             try
             {
-                Assert.Empty(Ui.Dialogs(() => Ui.Call(loggedOut, "MainForm_KeyDown", loggedOut, new KeyEventArgs(Keys.F5))));
+                Assert.Empty(Ui.Dialogs(() => press(loggedOut, Keys.F5)));
+                UserLogin login = Ui.Get<DockPanel>(loggedOut, "dockPanel1").Contents.OfType<UserLogin>().Single();
+                Assert.True(Ui.Get<TextBox>(login, "txtCode").Focused);
             }
             finally
             {

@@ -57,6 +57,22 @@ namespace Client.Pub.MainForm.Login
             MainWindow.WhenCloseLoginFrom();
         }
 
+        /// <summary>
+        /// 未登录时在主窗口按键会激活本窗口（MainForm_KeyDown），Mono下焦点却不过来：把焦点交给账号框
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            Form main = DockPanel.FindForm();
+            KeyEventHandler focus = delegate
+            {
+                Pane.FloatWindow.Activate();
+                txtCode.Focus();
+            };
+            main.KeyDown += focus;
+            FormClosed += delegate { main.KeyDown -= focus; };
+        }
+
         private void txt_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Enter) btnLogin_Click(sender, e);

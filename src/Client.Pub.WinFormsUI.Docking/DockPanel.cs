@@ -14,6 +14,14 @@ namespace Client.Pub.WinFormsUI.Docking
         {
             Theme = new PlainTheme();
         }
+
+        /// <summary>
+        /// 显示着的文档标签（Mono下焦点管理器的ActiveDocument不随标签切换）
+        /// </summary>
+        public new IDockContent ActiveDocument
+        {
+            get { return ActiveDocumentPane == null ? null : ActiveDocumentPane.ActiveContent; }
+        }
     }
 
     /// <summary>
