@@ -14,8 +14,10 @@ namespace Client.Pub.ServiceProxyFactoryLib
     {
         static SPF()
         {
-            // 服务调用在线程池线程上同步等待，应答又要线程池线程来完成：Mono的线程池增长很慢，先留足线程
+            // 服务调用在线程池线程上同步等待，应答又要线程池线程来完成：Mono的线程池增长很慢，先留足线程；
+            // 每次调用新建通道且不关闭，Mono要到回收时才放回连接：同一服务器的连接数不能只有默认的2个
             ThreadPool.SetMinThreads(50, 50);
+            System.Net.ServicePointManager.DefaultConnectionLimit = 100;
         }
 
         /// <summary>
