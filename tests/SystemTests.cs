@@ -123,6 +123,11 @@ namespace Client.Tests
                 Assert.Empty(Ui.Dialogs(() => press(loggedOut, Keys.F5)));
                 UserLogin login = Ui.Get<DockPanel>(loggedOut, "dockPanel1").Contents.OfType<UserLogin>().Single();
                 Assert.True(Ui.Get<TextBox>(login, "txtCode").Focused);
+                // A click into a field of the inactive float window focuses it; the activation that follows keeps it there.
+                TextBox pwd = Ui.Get<TextBox>(login, "txtPwd");
+                pwd.Focus();
+                Ui.Call(login.Pane.FloatWindow, "WndProc", Message.Create(login.Pane.FloatWindow.Handle, 0x0006, (IntPtr)1, IntPtr.Zero));
+                Assert.True(pwd.Focused);
             }
             finally
             {

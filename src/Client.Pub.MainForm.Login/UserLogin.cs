@@ -59,21 +59,14 @@ namespace Client.Pub.MainForm.Login
 
         /// <summary>
         /// 未登录时在主窗口按键会激活本窗口（MainForm_KeyDown），Mono下焦点却不过来：把本窗口提到前面，
-        /// 它激活后焦点放在账号框
+        /// 焦点放在账号框
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
             Form main = DockPanel.FindForm();
-            EventHandler activated = null;
-            activated = delegate
-            {
-                Pane.FloatWindow.Activated -= activated;
-                txtCode.Focus();
-            };
             KeyEventHandler focus = delegate
             {
-                Pane.FloatWindow.Activated += activated;
                 Pane.FloatWindow.Activate();
                 txtCode.Focus();
             };

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -30,7 +31,8 @@ namespace Client.Pub.WinFormsUI.Docking
     internal class PlainTheme : ThemeBase, DockPanelExtender.IAutoHideStripFactory, DockPanelExtender.IAutoHideWindowFactory,
         DockPanelExtender.IWindowSplitterControlFactory, DockPanelExtender.IDockWindowFactory, DockPanelExtender.IDockPaneSplitterControlFactory,
         DockPanelExtender.IDockPaneCaptionFactory, DockPanelExtender.IDockPaneStripFactory, DockPanelExtender.IDockIndicatorFactory,
-        DockPanelExtender.IDockOutlineFactory, DockPanelExtender.IPaneIndicatorFactory, DockPanelExtender.IPanelIndicatorFactory
+        DockPanelExtender.IDockOutlineFactory, DockPanelExtender.IPaneIndicatorFactory, DockPanelExtender.IPanelIndicatorFactory,
+        DockPanelExtender.IFloatWindowFactory
     {
         public PlainTheme()
         {
@@ -46,6 +48,7 @@ namespace Client.Pub.WinFormsUI.Docking
             Extender.DockOutlineFactory = this;
             Extender.PaneIndicatorFactory = this;
             Extender.PanelIndicatorFactory = this;
+            Extender.FloatWindowFactory = this;
         }
 
         public AutoHideStripBase CreateAutoHideStrip(WeifenLuo.WinFormsUI.Docking.DockPanel panel) { return new PlainAutoHideStrip(panel); }
@@ -59,10 +62,31 @@ namespace Client.Pub.WinFormsUI.Docking
         public DockOutlineBase CreateDockOutline() { return new PlainOutline(); }
         public WeifenLuo.WinFormsUI.Docking.DockPanel.IPaneIndicator CreatePaneIndicator(ThemeBase theme) { return null; }
         public WeifenLuo.WinFormsUI.Docking.DockPanel.IPanelIndicator CreatePanelIndicator(DockStyle style, ThemeBase theme) { return null; }
+        public FloatWindow CreateFloatWindow(WeifenLuo.WinFormsUI.Docking.DockPanel dockPanel, DockPane pane) { return new PlainFloatWindow(dockPanel, pane); }
+        public FloatWindow CreateFloatWindow(WeifenLuo.WinFormsUI.Docking.DockPanel dockPanel, DockPane pane, Rectangle bounds) { return new PlainFloatWindow(dockPanel, pane, bounds); }
 
         private class PlainDockWindow : DockWindow
         {
             public PlainDockWindow(WeifenLuo.WinFormsUI.Docking.DockPanel dockPanel, DockState dockState) : base(dockPanel, dockState) { }
+        }
+
+        /// <summary>
+        /// 浮动窗口：Mono下点击未激活的浮动窗口时，先是点中的框得到焦点，随后的激活又把焦点交给窗口的
+        /// ActiveControl（停靠窗格）：激活后把焦点还给点中的框
+        /// </summary>
+        private class PlainFloatWindow : FloatWindow
+        {
+            public PlainFloatWindow(WeifenLuo.WinFormsUI.Docking.DockPanel dockPanel, DockPane pane) : base(dockPanel, pane) { }
+            public PlainFloatWindow(WeifenLuo.WinFormsUI.Docking.DockPanel dockPanel, DockPane pane, Rectangle bounds) : base(dockPanel, pane, bounds) { }
+
+            protected override void WndProc(ref Message m)
+            {
+                Control focused = m.Msg == 0x0006 && m.WParam != IntPtr.Zero ? ActiveControl : null;  // WM_ACTIVATE，激活
+                while (focused is ContainerControl && ((ContainerControl)focused).ActiveControl != null) focused = ((ContainerControl)focused).ActiveControl;
+                bool keep = focused != null && focused.Focused;
+                base.WndProc(ref m);
+                if (keep && !focused.Focused) focused.Focus();
+            }
         }
 
         private class PlainOutline : DockOutlineBase
