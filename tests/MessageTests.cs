@@ -178,9 +178,14 @@ namespace Client.Tests
         }
 
         [Fact]
-        public void ServerCommandForcesTheClientToExitWithoutAsking()
+        public void ServerCommandForcesTheClientToExitWithoutAskingOnceItHasRejoinedARestartedServer()
         {
-            Ui.Pump(() => false, 1000);
+            Server.Start();
+            for (int tick = 0; tick < 2; tick++)
+            {
+                Ui.Call(mf, "timer1_Tick", null, null);
+                Ui.Pump(() => false, 1000);
+            }
             List<string> shown = Ui.Dialogs(() =>
             {
                 Server.Command("exit 1001_张三 系统维护");

@@ -11,6 +11,7 @@ namespace Client.Pub.SOAMessage
     public class ClientProxy
     {
         private IMessageService channel;
+        private InstanceContext context;
 
         /// <summary>
         /// 打开连接；已打开的连接继续使用，关闭或出错的换成新的
@@ -19,6 +20,7 @@ namespace Client.Pub.SOAMessage
         {
             lock (this)
             {
+                this.context = context;
                 ICommunicationObject current = channel as ICommunicationObject;
                 if (current != null && current.State == CommunicationState.Opened) return;
                 if (current != null) current.Abort();
@@ -29,9 +31,21 @@ namespace Client.Pub.SOAMessage
             }
         }
 
+        /// <summary>
+        /// 加入；Mono下服务器断开后连接仍是Opened，断开后的第二次发送才出错：出错时换新连接再加入一次
+        /// </summary>
         public void JoinMember(string member, bool flag)
         {
-            channel.Join(member, flag);
+            try
+            {
+                channel.Join(member, flag);
+            }
+            catch (Exception)
+            {
+                ((ICommunicationObject)channel).Abort();
+                Connect(context);
+                channel.Join(member, flag);
+            }
         }
 
         public void Leave(string member)
