@@ -14,10 +14,12 @@ namespace Client.Pub.ServiceProxyFactoryLib
     {
         static SPF()
         {
-            // 服务调用在线程池线程上同步等待，应答又要线程池线程来完成：Mono的线程池增长很慢，先留足线程；
-            // 每次调用新建通道且不关闭，Mono要到回收时才放回连接：同一服务器的连接数不能只有默认的2个
+            // 服务调用在线程池线程上同步等待，应答又要线程池线程来完成：Mono的线程池增长很慢，先留足线程
             ThreadPool.SetMinThreads(50, 50);
-            System.Net.ServicePointManager.DefaultConnectionLimit = 100;
+            // Mono在哪个线程上新建控件，就给哪个线程装上界面的同步上下文，线程池线程也一样（登录后的公告窗口
+            // 就在线程池线程上打开）。Mono的http客户端的续接落到这样的线程上时，被交给界面线程，而界面线程
+            // 正等着这次调用，调用就一直等到超时。界面线程已有上下文（主窗口先于第一次调用建成），此后不再自动装上
+            System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
         }
 
         /// <summary>
