@@ -1029,13 +1029,13 @@ namespace Client.Pub.MainformWindow
             string DeptName = string.Empty;
             bool isOnlinFlag = false;
             EmployeeTree_DataContract_Object e1 = new EmployeeTree_DataContract_Object();
-            // The chat window is opened and initialised only for the first row's sender. Every
-            // later row is appended to that same window and marked read.
+            // The chat window is opened and initialised for the first row's sender and again
+            // whenever the sender changes. Each row is appended to its sender's window and marked read.
             foreach (PubDataSet.LocalMessageRow dr in msgTemp.Rows)
             {
                 SendID = dr.SendUser.Substring(0, dr.SendUser.IndexOf("_"));
                 SendName = dr.SendUser.Substring(dr.SendUser.IndexOf("_") + 1);
-                if (chkFlag == 0)
+                if (chkFlag == 0 || whisperchat.TabText != "会话-" + SendID + " " + SendName)
                 {
                     Load_WhisperChat(SendID, SendName);
                     DeptName = string.Empty;

@@ -11,6 +11,7 @@ using Client.Pub.Mainform.Notice.Broadcast;
 using Client.Pub.MainformWindow;
 using Client.Pub.SOAMessage;
 using Server_Message.Contracts;
+using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
 namespace Client.Tests
@@ -98,22 +99,22 @@ namespace Client.Tests
             using (Peer p = new Peer("1002_李四"))
             using (Peer wang = new Peer("1003_王五"))
             {
+                // Unread whispers of two senders: one click opens each sender's own chat.
                 p.Channel.SendWhisper("1002_李四", "1001_张三", "你好");
-                Ui.Pump(() => Item("ts_消息").Image == icons[1]);
+                wang.Channel.SendWhisper("1003_王五", "1001_张三", "喂");
+                Ui.Pump(() => Ui.Get<LocalMessage>(mf, "loc").NoReadCount(MessageType.whisper) == 2);
                 Assert.Same(icons[1], Item("ts_消息").Image);
 
                 Item("ts_消息").PerformClick();
-                WhisperChat chat = Ui.Get<WhisperChat>(mf, "whisperchat");
-                TextBox history = Ui.Get<TextBox>(chat, "txtHistory");
-                Assert.Equal("会话-1002 李四", chat.TabText);
+                Func<string, WhisperChat> find = t => (WhisperChat)((FloatWindow)Ui.Call(mf, "FindFloatForm", t)).NestedPanes[0].ActiveContent;
+                WhisperChat chat = find("会话-1002 李四");
+                TextBox history = Ui.Get<TextBox>(chat, "txtHistory"), other = Ui.Get<TextBox>(find("会话-1003 王五"), "txtHistory");
                 Assert.Contains("你好", history.Text);
+                Assert.DoesNotContain("喂", history.Text);
+                Assert.Contains("喂", other.Text);
                 Assert.Same(icons[0], Item("ts_消息").Image);
                 Assert.Equal(0, Ui.Get<LocalMessage>(mf, "loc").NoReadCount(MessageType.whisper));
 
-                wang.Channel.SendWhisper("1003_王五", "1001_张三", "王五");
-                Ui.Pump(() => Item("ts_消息").Image == icons[1]);
-                Item("ts_消息").PerformClick();
-                TextBox other = Ui.Get<TextBox>(Ui.Get<WhisperChat>(mf, "whisperchat"), "txtHistory");
                 p.Channel.SendWhisper("1002_李四", "1001_张三", "在吗");
                 wang.Channel.SendWhisper("1003_王五", "1001_张三", "又来");
                 Ui.Pump(() => history.Text.Contains("在吗") && other.Text.Contains("又来"));
