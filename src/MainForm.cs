@@ -242,8 +242,9 @@ namespace Client.Pub.MainformWindow
                 _m_proxy.JoinMember(userinfo.EmployeeCode.ToString().Trim() + "_" + userinfo.EmployeeName.Trim(), flag);
 
                 // flag is true only for the first join after login. The timer passes false so that
-                // it rejoins without recounting unread broadcasts.
-                if (flag)
+                // it rejoins without recounting unread broadcasts. The count is taken on the UI
+                // thread, where broadcasts change it and the button too.
+                if (flag) form.Invoke(new MethodInvoker(delegate
                 {
                     // The unread count comes from the local store, not from the server.
                     int iMsgCount = messageRecCount = _loc.NoReadCount(MessageType.Broadcase);
@@ -258,7 +259,7 @@ namespace Client.Pub.MainformWindow
                         isHaveMsg = false;
                         _ts_广播.Image = Dimg[0];
                     }
-                }
+                }));
             }
             catch {}
         }
