@@ -22,7 +22,7 @@ namespace Client.Pub.MainformWindow
 
                 // A fresh proxy is created per call; any failure, including an unreachable
                 // service, is swallowed and reported as a zero balance.
-                Common.OperaContract.EXP.INetAccountsite NetAccount = SPF.Create<Common.OperaContract.EXP.INetAccountsite>("NetAccountsiteSrv");
+                INetAccountsite NetAccount = SPF.Create<INetAccountsite>("NetAccountsiteSrv");
 
                 return NetAccount.SelectUnitBalance(UnitId);
             }
@@ -43,7 +43,7 @@ namespace Client.Pub.MainformWindow
         {
             try
             {
-                Common.OperaContract.EXP.INetOperatecost NetOpercost = SPF.Create<Common.OperaContract.EXP.INetOperatecost>("NetOperatecostSrv");
+                INetOperatecost NetOpercost = SPF.Create<INetOperatecost>("NetOperatecostSrv");
                 return NetOpercost.GetUnitArrears(UnitId);
             }
             catch (Exception)
@@ -62,7 +62,7 @@ namespace Client.Pub.MainformWindow
         {
             try
             {
-                Common.OperaContract.EXP.INetOperatecost NetOpercost = SPF.Create<Common.OperaContract.EXP.INetOperatecost>("NetOperatecostSrv");
+                INetOperatecost NetOpercost = SPF.Create<INetOperatecost>("NetOperatecostSrv");
                 return NetOpercost.GetUnitReceivables(UnitId);
 
             }
@@ -82,7 +82,7 @@ namespace Client.Pub.MainformWindow
         {
             try
             {
-                Common.OperaContract.EXP.INetAccountsite NetAccount = SPF.Create<Common.OperaContract.EXP.INetAccountsite>("NetAccountsiteSrv");
+                INetAccountsite NetAccount = SPF.Create<INetAccountsite>("NetAccountsiteSrv");
 
                 return NetAccount.SelectUnitBalanceInfo(UnitId);
             }
@@ -103,7 +103,7 @@ namespace Client.Pub.MainformWindow
         {
             try
             {
-                Common.OperaContract.EXP.INetAccountsite NetAccount = SPF.Create<Common.OperaContract.EXP.INetAccountsite>("NetAccountsiteSrv");
+                INetAccountsite NetAccount = SPF.Create<INetAccountsite>("NetAccountsiteSrv");
 
                 return NetAccount.GetAnticitation(UnitId);
             }
@@ -128,7 +128,7 @@ namespace Client.Pub.MainformWindow
         {
             try
             {
-                Common.OperaContract.EXP.INetAccountsite NetAccount = SPF.Create<Common.OperaContract.EXP.INetAccountsite>("NetAccountsiteSrv");
+                INetAccountsite NetAccount = SPF.Create<INetAccountsite>("NetAccountsiteSrv");
 
                 // The returned array is used by fixed index 0 to 12, so it must hold at least 13
                 // entries; a shorter one throws and lands in the catch.
