@@ -11,13 +11,9 @@ namespace Client.Pub.MainformWindow
         //ping.exe
 
         private Process[] procs;
-        private int i = 0;
         public bool Check()
         {
             procs = Process.GetProcesses();
-            // The field is reset but never read; the result depends only on the process list taken
-            // just above.
-            i = 0;
             foreach (Process p in procs)
             {
 
