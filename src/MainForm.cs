@@ -333,8 +333,8 @@ namespace Client.Pub.MainformWindow
             NetShowImg[0] = Image.FromFile(Application.StartupPath + "/Images/sys/pingImg.gif");
             NetShowImg[1] = Image.FromFile(Application.StartupPath + "/Images/sys/pingImgNo1.gif");
 
-            // Setting the index raises toolShowHide_SelectedIndexChanged with "显示常用栏" before the
-            // login form appears.
+            // The designer's Text has already selected "显示常用栏", so setting the index raises no
+            // toolShowHide_SelectedIndexChanged, and the dock panel keeps its designed place.
             toolShowHide.SelectedIndex = 0;
             toolShowHide.DropDownStyle = ComboBoxStyle.DropDownList;
 
@@ -1011,8 +1011,8 @@ namespace Client.Pub.MainformWindow
                 Rectangle r = Screen.GetWorkingArea(this);
                 rt_Whisper.Height = 403;
                 rt_Whisper.Width = 565;
-                rt_Whisper.X = (r.Width - 565) / 2;
-                rt_Whisper.Y = (r.Height - 403) / 2;
+                rt_Whisper.X = (r.Width - rt_Whisper.Width) / 2;
+                rt_Whisper.Y = (r.Height - rt_Whisper.Height) / 2;
                 whisperchat.FloatAt(rt_Whisper);
                 whisperchat.Activate();
             }
@@ -1097,8 +1097,8 @@ namespace Client.Pub.MainformWindow
             Rectangle r = Screen.GetWorkingArea(this);
             rt_Other.Height = 300;
             rt_Other.Width = 424;
-            rt_Other.X = (r.Width - 424) / 2;
-            rt_Other.Y = (r.Height - 300) / 2;
+            rt_Other.X = (r.Width - rt_Other.Width) / 2;
+            rt_Other.Y = (r.Height - rt_Other.Height) / 2;
             otherMsgchat.FloatAt(rt_Other);
             otherMsgchat.Activate();
 
